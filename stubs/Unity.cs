@@ -21,8 +21,10 @@ namespace UnityEngine
 
     public static class Time
     {
+        private static readonly DateTime _start = Process.GetCurrentProcess().StartTime;
+
         // Seconds since the game (this process) started.
-        public static float time => (float)(DateTime.Now - Process.GetCurrentProcess().StartTime).TotalSeconds;
+        public static float time => (float)(DateTime.Now - _start).TotalSeconds;
     }
 
     public static class Debug
