@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using FishNet;
 using FishNet.Connection;
 using FishNet.Object;
@@ -13,7 +14,7 @@ namespace Game.Loop
         [SerializeField] private bool _enableGlobalChat = true;
         [SerializeField] private int _maxMessageLength = 200;
         [SerializeField] private float _spamProtectionTime = 1f; // Защита от спама
-        private float _lastMessageTime = 0f;
+        private readonly Dictionary<int, float> _lastMessageTime = new();
 
         public override void OnStartServer()
         {
@@ -40,14 +41,14 @@ namespace Game.Loop
             Debug.Log($"ChatBroadcastHandler: Received message from {sender.ClientId}: {chatMsg.Message}");
 
             // Проверка на спам
-            if (Time.time - _lastMessageTime < _spamProtectionTime)
+            if (Time.time - _lastMessageTime.GetValueOrDefault(sender.ClientId) < _spamProtectionTime)
             {
                 Debug.LogWarning($"ChatBroadcastHandler: Spam protection triggered for {sender.ClientId}");
                 return;
             }
 
             // Проверка длины сообщения
-            if (chatMsg.Message.Length > _maxMessageLength)
+            if (chatMsg.Message?.Length > _maxMessageLength)
             {
                 chatMsg.Message = chatMsg.Message.Substring(0, _maxMessageLength) + "...";
             }
@@ -61,7 +62,7 @@ namespace Game.Loop
 
             HandleGlobalMessage(sender, chatMsg);
 
-            _lastMessageTime = Time.time;
+            _lastMessageTime[sender.ClientId] = Time.time;
         }
 
         private void HandleGlobalMessage(NetworkConnection sender, ChatBroadcast chatMsg)

@@ -43,6 +43,8 @@ public class ChatTests
     {
         Send("Ann", "hi");
         AssertEveryClientGot(Line("Ann", "hi"));
+        Connect(3).Broadcast(Line("Bob", "hi"));
+        Assert.Equal(5, _received.Count);
     }
 
     [Fact]
