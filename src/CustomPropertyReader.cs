@@ -58,11 +58,11 @@ namespace Game.Loop
             });
         }
 
-        public string GetEnum<T>(string names, string defaultValue = "None") where T : struct, Enum
+        public string GetEnum<T>(string key, string defaultValue = "None") where T : struct, Enum
         {
             if (_roomController is not null)
             {
-                return _roomController.Options.CustomOptions.AsEnum<T>(names, Enum.Parse<T>(defaultValue)).ToString();
+                return _roomController.Options.CustomOptions.AsEnum<T>(key, Enum.Parse<T>(defaultValue)).ToString();
             }
 
             return defaultValue;
